@@ -209,7 +209,7 @@ namespace CodeDuel
 						case GameOptions.Rock: result = "="; break;
 						case GameOptions.Paper: result = "-"; break;
 						case GameOptions.Scissors: result = "+"; break;
-						case GameOptions.NotAssigned: result = "-"; break;
+						case GameOptions.NotAssigned: result = "+"; break;
 					}
 					break;
 				case GameOptions.Paper: 
@@ -218,7 +218,7 @@ namespace CodeDuel
 						case GameOptions.Rock: result = "+"; break;
 						case GameOptions.Paper: result = "="; break;
 						case GameOptions.Scissors: result = "-"; break;
-						case GameOptions.NotAssigned: result = "-"; break;
+						case GameOptions.NotAssigned: result = "+"; break;
 					}
 					break;
 				case GameOptions.Scissors:
@@ -227,7 +227,7 @@ namespace CodeDuel
 						case GameOptions.Rock: result = "-"; break;
 						case GameOptions.Paper: result = "+"; break;
 						case GameOptions.Scissors: result = "="; break;
-						case GameOptions.NotAssigned: result = "-"; break;
+						case GameOptions.NotAssigned: result = "+"; break;
 					}
 					break;
 				case GameOptions.NotAssigned:

@@ -15,7 +15,7 @@ namespace CodeDuel.ch._alvalia {
     [System.Web.Services.WebServiceBindingAttribute(Name="CodeduelSoap", Namespace="http://tempuri.org/")]
     public class Codeduel : System.Web.Services.Protocols.SoapHttpClientProtocol {
         public Codeduel() {
-            this.Url = "http://contest-server.example/codeduel/ws/codeduel.asmx";
+            this.Url = System.Configuration.ConfigurationManager.AppSettings["CodeDuel.ch._alvalia.Codeduel"] ?? "http://contest-server.example/codeduel/ws/codeduel.asmx";
         }
         
         /// <summary>
