@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
@@ -33,8 +32,7 @@ public class PlayerTests
 	string TakeTurn() => Regex.Match(Call("TakeTurn", $"<gameId>{gameId}</gameId>"), "<TakeTurnResult>(\\w+)<").Groups[1].Value;
 	void Feedback(string move) => Call("ReceiveTurnFeedback", $"<opponentOption>{move}</opponentOption><gameId>{gameId}</gameId>");
 
-	static string[] LogOf(string name) => File.ReadAllLines(Directory.GetFiles(LogDir, name).OrderBy(f => f).Last());
-	string[] Log() => LogOf($"*_game{gameId}.txt");
+	string[] Log() => File.ReadAllLines(Directory.GetFiles(LogDir, $"*_game{gameId}.txt").OrderBy(f => f).Last());
 
 	// The move that beats the given one.
 	static string Beating(string move) => Moves[(Array.IndexOf(Moves, move) + 1) % 3];
@@ -136,7 +134,7 @@ public class PlayerTests
 		form["buttonStartTestGame"] = "Start test game";
 		var response = await Http.PostAsync(Host + "TestGame.aspx", new FormUrlEncodedContent(form));
 		Assert.True(response.IsSuccessStatusCode);
-		string[] log = LogOf(Path.GetFileName(Directory.GetFiles(LogDir).Except(before).Single()));
+		string[] log = File.ReadAllLines(Directory.GetFiles(LogDir).Except(before).Single());
 		Assert.EndsWith("] Handshake", log[0]);
 		Assert.Equal(10, log.Count(line => Regex.IsMatch(line, @"\] \d+ ?:  OOC.* - \w+ +[-+=]  +\d+ :  ?\d+$")));
 		Assert.Matches(@"\] GameFeedback: (True|False)$", log.Last());
