@@ -35,14 +35,14 @@ namespace CodeDuel
 
 		/// <summary>
 		/// These are static so they survive between requests. The instance fields above are rebuilt
-		/// on every call.
+		/// on every call. Games run on several threads at once, so each table is synchronized.
 		/// </summary>
-		private static Hashtable LogFiles;
-		private static Hashtable TurnCounts;
-		private static Hashtable MyLastTurn;
-		private static Hashtable MyWins;
-		private static Hashtable OpponentWins;
-		private static Hashtable OpponentOptionCounts;
+		private static Hashtable LogFiles = Hashtable.Synchronized(new Hashtable());
+		private static Hashtable TurnCounts = Hashtable.Synchronized(new Hashtable());
+		private static Hashtable MyLastTurn = Hashtable.Synchronized(new Hashtable());
+		private static Hashtable MyWins = Hashtable.Synchronized(new Hashtable());
+		private static Hashtable OpponentWins = Hashtable.Synchronized(new Hashtable());
+		private static Hashtable OpponentOptionCounts = Hashtable.Synchronized(new Hashtable());
 
 		#region Component Designer generated code
 		
@@ -114,7 +114,7 @@ namespace CodeDuel
 		public GameOptions TakeTurn(int gameId)
 		{
 			GameOptions myOption;
-			Random random = new Random();
+			Random random = new Random(Guid.NewGuid().GetHashCode());
 
 			int turnCount = (int)TurnCounts[gameId]+1;
 			TurnCounts[gameId] = turnCount;											// turn counting
