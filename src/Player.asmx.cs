@@ -72,7 +72,6 @@ namespace CodeDuel
 		[WebMethod]
 		public void ShakeHands(int gameId)
 		{
-			if (LogFiles==null) LogFiles = new Hashtable();
 			// Hashtable.Add throws on a duplicate key, so each table removes the old entry before
 			// adding. A repeated handshake therefore resets the game.
 			if (LogFiles.ContainsKey(gameId)) LogFiles.Remove(gameId);
@@ -83,25 +82,20 @@ namespace CodeDuel
 			LogFiles.Add(gameId,logFile);
 			if (File.Exists(LogDir+logFile)) File.Delete(LogDir+logFile);
 
-			if (TurnCounts==null) TurnCounts = new Hashtable();
 			if (TurnCounts.ContainsKey(gameId)) TurnCounts.Remove(gameId);
 			TurnCounts.Add(gameId,0);
 
-			if (MyLastTurn==null) MyLastTurn = new Hashtable();
 			if (MyLastTurn.ContainsKey(gameId)) MyLastTurn.Remove(gameId);
 			// This is a placeholder until TakeTurn stores a GameOptions here. ReceiveTurnFeedback
 			// unboxes it as GameOptions, so TakeTurn must run before feedback for the game.
 			MyLastTurn.Add(gameId,"");
 
-			if (MyWins==null) MyWins = new Hashtable();
 			if (MyWins.ContainsKey(gameId)) MyWins.Remove(gameId);
 			MyWins.Add(gameId,0);
 
-			if (OpponentWins==null) OpponentWins = new Hashtable();
 			if (OpponentWins.ContainsKey(gameId)) OpponentWins.Remove(gameId);
 			OpponentWins.Add(gameId,0);
 
-			if (OpponentOptionCounts==null) OpponentOptionCounts = new Hashtable();
 			if (OpponentOptionCounts.ContainsKey(gameId)) OpponentOptionCounts.Remove(gameId);
 			// Opponent move counts are stored as "rock:paper:scissors". They are parsed and joined
 			// again on every turn.
