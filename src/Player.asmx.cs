@@ -152,7 +152,7 @@ namespace CodeDuel
 			MyLastTurn[gameId]=myOption;											// save last turn
 			// One turn's log line is built across several Log calls. Only the last call in
 			// ReceiveTurnFeedback ends it, so each turn takes one line.
-			Log("" + turnCount.ToString().PadRight(2) + ": ",gameId,true,false);	// logging stuff
+			Log(turnCount.ToString().PadRight(2) + ": ",gameId,true,false);	// logging stuff
 			Log("OOC(" + optionPortions[0].PadLeft(2) + ":" + optionPortions[1].PadLeft(2) + ":" + optionPortions[2].PadLeft(2) + ") ",gameId,false,false);	// logging stuff
 			Log("W(" + rockP.ToString().PadLeft(2) + ":" + paperP.ToString().PadLeft(2) + ":" + scissorsP.ToString().PadLeft(2) + ") ",gameId,false,false);	// logging stuff
 			Log("Rand(" + rand.ToString().PadLeft(2) + ") ",gameId,false,false);	// logging stuff
@@ -193,8 +193,7 @@ namespace CodeDuel
 
 			// "+" is my win, "-" is the opponent's win and "=" is a draw. NotAssigned loses to any
 			// real move, and two NotAssigned draw. "?" stays if my last move matches no case.
-			string result;
-			result = "?";
+			string result = "?";
 			switch ((GameOptions)MyLastTurn[gameId])
 			{
 				case GameOptions.Rock:
